@@ -85,10 +85,7 @@ namespace NetworkCrashSimulator.Core
             {
                 foreach (NetworkAdapterConfiguration Adapter in networkAdapters)
                 {
-                    // The ActionError from the inner call is discarded, so this overload returns
-                    // NoError even when the crash failed. The outcome shows only in the console
-                    // output.
-                    CrashAdapter(Adapter, forceSave);
+                    error = CrashAdapter(Adapter, forceSave);
                 }
             }
             else
@@ -166,9 +163,7 @@ namespace NetworkCrashSimulator.Core
             {
                 foreach (NetworkAdapterConfiguration Adapter in networkAdapters)
                 {
-                    // As with crash, the inner result is discarded, and NoError is returned
-                    // whenever exactly one adapter matches.
-                    RepairAdapter(Adapter);
+                    error = RepairAdapter(Adapter);
                 }
             }
             else
