@@ -7,7 +7,9 @@ namespace NetworkCrashSimulator.Tests
         [Fact]
         public void HelpPrintsTheHelpScreenAndExitsZero()
         {
-            ProgramRun run = ProgramRun.Start("-Help");
+            ProgramRun run;
+            using (Workspace workspace = new Workspace())
+                run = workspace.Run("-Help");
 
             Assert.Equal(0, run.ExitCode);
             Assert.Contains("NetworkCrashSimulator.exe -ListAdapters | -Help |", run.Output);
@@ -22,7 +24,9 @@ namespace NetworkCrashSimulator.Tests
         [InlineData("ERROR: The argument -Timers is not well formed.", "-Timed", "-Adapter=Ethernet", "-Timers=1,x,5")]
         public void ArgumentErrorsPrintTheErrorAndExitOne(string error, params string[] args)
         {
-            ProgramRun run = ProgramRun.Start(args);
+            ProgramRun run;
+            using (Workspace workspace = new Workspace())
+                run = workspace.Run(args);
 
             Assert.Equal(1, run.ExitCode);
             Assert.Contains(error, run.Output);
