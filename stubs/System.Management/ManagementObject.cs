@@ -68,6 +68,7 @@ namespace System.Management
     public class ManagementObject
     {
         private const string leasePrefix = "Released";
+        private static readonly string[] leaseProperties = { "IPAddress", "IPSubnet", "DefaultIPGateway" };
 
         // Raw text of each property as the file holds it, in the file's order.
         internal readonly OrderedDictionary properties = new OrderedDictionary(StringComparer.OrdinalIgnoreCase);
@@ -157,7 +158,7 @@ namespace System.Management
                     break;
                 case "ReleaseDHCPLease":
                     // A lease released twice stays the one released first.
-                    foreach (string lease in new[] { "IPAddress", "IPSubnet", "DefaultIPGateway" })
+                    foreach (string lease in leaseProperties)
                         if (!properties.Contains(leasePrefix + lease))
                             properties[leasePrefix + lease] = properties[lease];
                     properties["IPAddress"] = "0.0.0.0";
@@ -165,7 +166,7 @@ namespace System.Management
                     properties["DefaultIPGateway"] = string.Empty;
                     break;
                 case "RenewDHCPLease":
-                    foreach (string lease in new[] { "IPAddress", "IPSubnet", "DefaultIPGateway" })
+                    foreach (string lease in leaseProperties)
                     {
                         if (properties.Contains(leasePrefix + lease))
                         {
