@@ -60,7 +60,7 @@ namespace NetworkCrashSimulator.Core
         #region Crash
 
         /// <summary>
-        /// Crasheia o adptador de rede. Nao faz o save da configuracao prioritaria.
+        /// Crasheia o adptador de rede. So faz o save da configuracao se nao existir uma anterior.
         /// </summary>
         /// <param name="adapterName">Nome do adaptador</param>
         public static ActionError CrashAdapter(string adapterName)
@@ -120,8 +120,8 @@ namespace NetworkCrashSimulator.Core
                 }
                 else
                 {
-                    // Se for pra forcar o save, salva a configuracao atual
-                    if (forceSave)
+                    // Se for pra forcar o save, ou se nao existir uma anterior, salva a configuracao atual
+                    if (forceSave || !File.Exists(Environment.CurrentDirectory + @"\" + saveFileName))
                         error = SaveSettings(networkAdapter);
 
                     // Cria os arrays de ip, mascara de rede e gateway para crashear
@@ -204,8 +204,7 @@ namespace NetworkCrashSimulator.Core
                         SaveInformation saveInformation;
                         // The returned error is not checked here. If loading fails,
                         // saveInformation stays null and the next line throws; the inner catch
-                        // reports it, and the method still prints success and returns
-                        // ConfigurationFileNotFound rather than UnableToRestore.
+                        // reports it and returns UnableToRestore.
                         error = LoadSettings(out saveInformation);
 
                         // Modifica a configuracao do adaptador de rede
@@ -215,6 +214,7 @@ namespace NetworkCrashSimulator.Core
                     catch
                     {
                         GenerateConsoleLine("Unable to load the network adapter configurations.");
+                        return ActionError.UnableToRestore;
                     }
                 }
 
@@ -359,17 +359,17 @@ namespace NetworkCrashSimulator.Core
                 // Carrega as configuracoes salvas
                 string currentDir = Environment.CurrentDirectory;
                 string fromFileName = currentDir + @"\" + saveFileName;
-                // If Deserialize throws, the stream is left open. Any failure, not only a missing
-                // file, is reported as ConfigurationFileNotFound.
-                Stream stream = File.Open(fromFileName, FileMode.Open);
-                BinaryFormatter bFormatter = new BinaryFormatter();
-                // Only SaveInformation, string[] and ushort[] are accepted when reading the file;
-                // any other type name in the stream throws SerializationException, which the catch
-                // below turns into ConfigurationFileNotFound. Adding a field of another type to
-                // SaveInformation means adding that type here too, or every load will fail.
-                bFormatter.Binder = new SaveInformationBinder();
-                saveInformation = (SaveInformation)bFormatter.Deserialize(stream);
-                stream.Close();
+                // Any failure, not only a missing file, is reported as ConfigurationFileNotFound.
+                using (Stream stream = File.Open(fromFileName, FileMode.Open))
+                {
+                    BinaryFormatter bFormatter = new BinaryFormatter();
+                    // Only SaveInformation, string[] and ushort[] are accepted when reading the file;
+                    // any other type name in the stream throws SerializationException, which the catch
+                    // below turns into ConfigurationFileNotFound. Adding a field of another type to
+                    // SaveInformation means adding that type here too, or every load will fail.
+                    bFormatter.Binder = new SaveInformationBinder();
+                    saveInformation = (SaveInformation)bFormatter.Deserialize(stream);
+                }
 
                 return ActionError.NoError;
             }
@@ -394,7 +394,7 @@ namespace NetworkCrashSimulator.Core
                 {
                     // Salva a configuracao inicial caso o adaptador nao seja dhcp
                     if (!Adapter.DHCPEnabled)
-                        SaveSettings(Adapter);
+                        error = SaveSettings(Adapter);
                 }
             }
             else
@@ -403,8 +403,8 @@ namespace NetworkCrashSimulator.Core
                 GenerateConsoleLine("Network adapter not found.");
             }
 
-            // The timed run starts only when exactly one adapter matched. The result of
-            // SaveSettings is not checked, so a failed save does not stop the run.
+            // The timed run starts only when exactly one adapter matched and, for a static
+            // adapter, its settings were saved.
             if (error == ActionError.NoError)
             {
                 TimedCrash tcrash = new TimedCrash();

@@ -32,6 +32,8 @@ namespace NetworkCrashSimulator.Core
             {
                 Actions.CrashAdapter(AdapterName);
                 RepairTimer.Start();
+                // The crash timer waits while the adapter recovers, and starts again on repair.
+                CrashTimer.Stop();
             }
             else
             {
@@ -45,6 +47,7 @@ namespace NetworkCrashSimulator.Core
         void RepairTick(object sender, EventArgs e)
         {
             Actions.RepairAdapter(AdapterName);
+            CrashTimer.Start();
             // Stops after one repair so that each crash is followed by exactly one repair.
             RepairTimer.Stop();
         }

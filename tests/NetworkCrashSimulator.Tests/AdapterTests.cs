@@ -81,11 +81,13 @@ namespace NetworkCrashSimulator.Tests
             {
                 string before = workspace.Adapter(Static);
 
-                ProgramRun run = workspace.Run("-Timed", "-Adapter=" + Static, "-Timers=1,2,5");
+                // Each 30 second cycle is 10 seconds up and 20 seconds down.
+                ProgramRun run = workspace.Run("-Timed", "-Adapter=" + Static, "-Timers=1,2,20");
 
                 Assert.Equal(0, run.ExitCode);
                 Assert.Contains("The crashes has stopped.", run.Output);
                 Assert.Equal(2, run.Output.Split(new[] { "Network adapter crashed successfully." }, StringSplitOptions.None).Length - 1);
+                Assert.Equal(2, run.Output.Split(new[] { "Network adapter repaired successfully." }, StringSplitOptions.None).Length - 1);
                 Assert.Equal(before, workspace.Adapter(Static));
             }
         }
@@ -108,15 +110,19 @@ namespace NetworkCrashSimulator.Tests
         }
 
         [Fact]
-        public void RepairWithoutSavedSettingsLeavesAStaticAdapterCrashed()
+        public void CrashWithoutForceSaveSavesWhenNothingIsSavedAndRepairNeedsTheFile()
         {
             using (Workspace workspace = new Workspace())
             {
                 InProcess.Use(workspace);
-                // Without forceSave the crash writes no AdapterConfig.ncs.
                 Assert.Equal(ActionError.NoError, Actions.CrashAdapter(Static));
+                Assert.Equal(ActionError.NoError, Actions.RepairAdapter(Static));
+                Assert.Contains("IPAddress=192.0.2.10\nIPSubnet=255.255.255.0\nDefaultIPGateway=192.0.2.1\n", workspace.Adapter(Static));
 
-                Assert.Equal(ActionError.ConfigurationFileNotFound, Actions.RepairAdapter(Static));
+                // The path as Actions builds it; without MONO_IOMAP it is a file beside the folder.
+                Actions.CrashAdapter(Static);
+                File.Delete(workspace.Folder + @"\AdapterConfig.ncs");
+                Assert.Equal(ActionError.UnableToRestore, Actions.RepairAdapter(Static));
                 Assert.Contains("Unable to load the network adapter configurations.", workspace.Run("-Repair", "-Adapter=" + Static).Output);
                 Assert.Contains("IPAddress=169.254.0.10\n", workspace.Adapter(Static));
             }
