@@ -383,7 +383,7 @@ namespace NetworkCrashSimulator.Core
 
         #region Timed Crash
 
-        public static void TimedCrash(string adapterName, int totalTime, int crashes, int timeToRecover)
+        public static void TimedCrash(string adapterName, int totalTime, int crashes, int timeToRecover, Func<bool> stopRequested = null)
         {
             ActionError error = ActionError.NoError;
             NetworkAdapterConfiguration.NetworkAdapterConfigurationCollection networkAdapters = NetworkAdapterConfiguration.GetInstances("Description = '" + EscapeWqlString(adapterName) + "'");
@@ -408,7 +408,7 @@ namespace NetworkCrashSimulator.Core
             if (error == ActionError.NoError)
             {
                 TimedCrash tcrash = new TimedCrash();
-                tcrash.Execute(adapterName, totalTime, crashes, timeToRecover);
+                tcrash.Execute(adapterName, totalTime, crashes, timeToRecover, stopRequested);
             }
         }
 

@@ -52,7 +52,7 @@ namespace NetworkCrashSimulator.Core
             RepairTimer.Stop();
         }
 
-        public void Execute(string adapterName, int totalTime, int crashes, int timeToRecover)
+        public void Execute(string adapterName, int totalTime, int crashes, int timeToRecover, Func<bool> stopRequested)
         {
             AdapterName = adapterName;
             totalTime = totalTime * 60 * 1000;
@@ -74,8 +74,17 @@ namespace NetworkCrashSimulator.Core
             CrashTimer.Start();
 
             // Returns only after the crash timer has stopped itself past EndDateTime and any
-            // pending repair has run, so the adapter is restored before Execute returns.
-            while (CrashTimer.Enabled || RepairTimer.Enabled) { }
+            // pending repair has run, so the adapter is restored before Execute returns; or at
+            // once when a stop is requested, leaving the adapter as it is.
+            while (CrashTimer.Enabled || RepairTimer.Enabled)
+            {
+                if (stopRequested != null && stopRequested())
+                {
+                    EndDateTime = DateTime.MinValue;
+                    CrashTimer.Stop();
+                    RepairTimer.Stop();
+                }
+            }
         }
     }
 }

@@ -333,7 +333,7 @@ namespace NetworkCrashSimulator {
 			this.btnStopTimmedCrashes.TabIndex = 7;
 			this.btnStopTimmedCrashes.Text = "Stop Timmed Crashes";
 			this.btnStopTimmedCrashes.UseVisualStyleBackColor = true;
-			this.btnStopTimmedCrashes.Visible = false;
+			this.btnStopTimmedCrashes.Visible = true;
 			this.btnStopTimmedCrashes.Click += new System.EventHandler(this.StopTimmedCrash);
 			//
 			// bgwTimmedCrashes
@@ -477,21 +477,25 @@ namespace NetworkCrashSimulator {
 		}
 		private void StopTimmedCrash(object sender, EventArgs e) {
 			if (Message.ConfirmAction("Do you really want to stop the timmed crashes?\nIf your adapter is crashed you have to manually repair it.")) {
-				// CancelAsync only raises a cancel request; RunTimmedCrashes never checks it, so
-				// the run continues until TimedCrash returns.
+				// CancelAsync only raises a cancel request; TimedCrash checks it and returns at once.
 				bgwTimmedCrashes.CancelAsync();
 			}
 		}
 		private void RunTimmedCrashes(object sender, System.ComponentModel.DoWorkEventArgs e) {
 			// This runs on the worker thread and reads the control values from there; the nud
 			// minimums keep each value at 1 or above, or 5 for recovery.
-			Actions.TimedCrash(SelectedNetworkAdapterConfiguration.Description, (int)nudTotalTimeRun.Value, (int)nudTimesToCrash.Value, (int)nudTimeToRecover.Value);
+			Actions.TimedCrash(SelectedNetworkAdapterConfiguration.Description, (int)nudTotalTimeRun.Value, (int)nudTimesToCrash.Value, (int)nudTimeToRecover.Value, () => bgwTimmedCrashes.CancellationPending);
 		}
 		private void TimmedCrashesStoped(object sender, RunWorkerCompletedEventArgs e) {
 			// RunWorkerCompleted is raised on the UI thread, so the controls can be re-enabled
 			// directly.
 			StopProgressBar();
-			Message.ShowInformationMessage("Timmed crash has ended.");
+			if (e.Error != null) {
+				Message.ShowErrorMessage(e.Error.Message);
+			}
+			else {
+				Message.ShowInformationMessage("Timmed crash has ended.");
+			}
 			cbxNetworkAdapters.Enabled = true;
 			btnManuallyCrashNetworkAdapter.Enabled = true;
 			btnManuallyRepairNetworkAdapter.Enabled = true;

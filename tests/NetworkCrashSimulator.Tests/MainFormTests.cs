@@ -1,4 +1,8 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -46,6 +50,48 @@ namespace NetworkCrashSimulator.Tests
                 }
 
                 Assert.Contains("IPAddress=198.51.100.20\nIPSubnet=255.255.255.0\nDefaultIPGateway=198.51.100.1\n", workspace.Adapter("DHCP Wireless Adapter"));
+            }
+        }
+
+        [Fact]
+        public void StopTimmedCrashesEndsTheRunAtOnce()
+        {
+            using (Workspace workspace = new Workspace())
+            {
+                InProcess.Use(workspace);
+                string before = workspace.Adapter("DHCP Wireless Adapter");
+
+                using (MainForm form = new MainForm())
+                using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    // Answers Yes to each message box that the window opens.
+                    answer.Tick += (sender, e) =>
+                    {
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                            box.DialogResult = DialogResult.Yes;
+                    };
+                    answer.Start();
+                    form.Show();
+                    Find<ComboBox>(form, "cbxNetworkAdapters").SelectedIndex = 1;
+                    Button start = Find<Button>(form, "btnStartTimmedCrashes");
+                    Button stop = Find<Button>(form, "btnStopTimmedCrashes");
+
+                    start.PerformClick();
+                    Assert.False(start.Enabled);
+                    Assert.True(stop.Visible);
+                    stop.PerformClick();
+
+                    // The default run (1 minute, 1 crash, 5 seconds) would crash at 55 seconds.
+                    Stopwatch watch = Stopwatch.StartNew();
+                    while (!start.Enabled && watch.Elapsed < TimeSpan.FromSeconds(20))
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    Assert.True(start.Enabled);
+                }
+
+                Assert.Equal(before, workspace.Adapter("DHCP Wireless Adapter"));
             }
         }
     }
