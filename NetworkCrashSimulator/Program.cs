@@ -127,7 +127,7 @@ namespace NetworkCrashSimulator {
 				try {
 					string timmerRaw = arg.Replace("-Timers=", "");
 					// For "-Timers=10,3,30" this gives the list 10, 3, 30.
-					foreach (string item in timmerRaw.Split(Convert.ToChar(","))) {
+					foreach (string item in timmerRaw.Split(',')) {
 						timmer.Add(Convert.ToInt32(item));
 					}
 				}
