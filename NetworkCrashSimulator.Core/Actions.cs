@@ -252,11 +252,11 @@ namespace NetworkCrashSimulator.Core
 
                     // The numbering starts at 1 and is for display only; the other actions find
                     // adapters by Description, not by this number.
-                    short num = 1;
+                    short adapterNumber = 1;
                     foreach (NetworkAdapterConfiguration Adapter in networkAdapters)
                     {
-                        GenerateConsoleLine("   " + num.ToString() + ". " + Adapter.Description, false);
-                        num += 1;
+                        GenerateConsoleLine("   " + adapterNumber.ToString() + ". " + Adapter.Description, false);
+                        adapterNumber += 1;
                     }
                 }
                 else
@@ -321,11 +321,10 @@ namespace NetworkCrashSimulator.Core
                 information.GatewayCostMetric = networkAdapter.GatewayCostMetric;
 
                 // Serializa o objeto da configuracao para poder salvar depois
-                string currentDir = Environment.CurrentDirectory;
                 // The file lives in the current working directory rather than the executable's
                 // folder, so crash and repair must run from the same directory to find the same
                 // file.
-                string toFileName = currentDir + @"\" + saveFileName;
+                string toFileName = Environment.CurrentDirectory + @"\" + saveFileName;
 
                 // Only one configuration file exists; saving overwrites it, whichever adapter it
                 // came from.
@@ -357,8 +356,7 @@ namespace NetworkCrashSimulator.Core
             try
             {
                 // Carrega as configuracoes salvas
-                string currentDir = Environment.CurrentDirectory;
-                string fromFileName = currentDir + @"\" + saveFileName;
+                string fromFileName = Environment.CurrentDirectory + @"\" + saveFileName;
                 // Any failure, not only a missing file, is reported as ConfigurationFileNotFound.
                 using (Stream stream = File.Open(fromFileName, FileMode.Open))
                 {
